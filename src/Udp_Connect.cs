@@ -198,7 +198,7 @@ public class Udp_Connect
                         send_buff[i].timecount += (int)stopwatch.ElapsedMilliseconds;
                     }
                     get_nextpack();
-                    next_timerval = send_list[0].timemap - send_list[0].timecount;
+                    next_timerval = Math.Max(1, send_list[0].timemap - send_list[0].timecount);
                     timer.Interval = next_timerval;
                     timer.Start();
                     stopwatch.Reset();
@@ -245,7 +245,7 @@ public class Udp_Connect
                     send_buff[i].timecount += (int)stopwatch.ElapsedMilliseconds;
                 }
                 get_nextpack();
-                next_timerval = send_list[0].timemap - send_list[0].timecount;
+                next_timerval = Math.Max(1, send_list[0].timemap - send_list[0].timecount);
                 timer.Interval = next_timerval;
                 timer.Start();
                 stopwatch.Reset();
@@ -286,7 +286,7 @@ public class Udp_Connect
                     send_buff[i].timecount += (int)stopwatch.ElapsedMilliseconds;
                 }
                 get_nextpack();
-                next_timerval = send_list[0].timemap - send_list[0].timecount;
+                next_timerval = Math.Max(1, send_list[0].timemap - send_list[0].timecount);
                 timer.Interval = next_timerval;
                 timer.Start();
                 stopwatch.Reset();
@@ -326,7 +326,7 @@ public class Udp_Connect
                     send_buff[i].timecount = 0;
                 }
                 get_nextpack();
-                next_timerval = send_list[0].timemap - send_list[0].timecount;
+                next_timerval = Math.Max(1, send_list[0].timemap - send_list[0].timecount);
                 timer.Interval = next_timerval;
                 timer.Start();
                 stopwatch.Reset();
@@ -366,7 +366,7 @@ public class Udp_Connect
                     send_buff[i].timecount = 0;
                 }
                 get_nextpack();
-                next_timerval = send_list[0].timemap - send_list[0].timecount;
+                next_timerval = Math.Max(1, send_list[0].timemap - send_list[0].timecount);
                 timer.Interval = next_timerval;
                 timer.Start();
                 stopwatch.Reset();
@@ -675,7 +675,7 @@ public class Udp_Connect
             if (send_buff.Count > 0)
             {
                 get_nextpack();
-                next_timerval = send_list[0].timemap - send_list[0].timecount;
+                next_timerval = Math.Max(1, send_list[0].timemap - send_list[0].timecount);
                 timer.Interval = next_timerval;
                 timer.Start();
                 stopwatch.Reset();

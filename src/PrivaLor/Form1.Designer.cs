@@ -110,6 +110,7 @@ namespace PrivaLor
             this.comboBox1.TabIndex = 2;
             this.comboBox1.DropDown += new System.EventHandler(this.comboBox1_DropDown);
             this.comboBox1.TextChanged += new System.EventHandler(this.comboBox1_TextChanged);
+            this.comboBox1.SelectedIndexChanged += new System.EventHandler(this.comboBox1_TextChanged);
             // 
             // comboBox2
             // 

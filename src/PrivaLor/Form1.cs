@@ -827,7 +827,7 @@ namespace PrivaLor
 
             byte[] pack = creat_search_ask(synchcode);
 
-            connect.creat_udp_pack("255.255.255.255", port,pack,pack.Length,4,1,500,Udp_Pack_Search,"search");
+            connect.creat_udp_pack(Config.Properties.Settings.Default.broadcast_ip, port,pack,pack.Length,4,1,500,Udp_Pack_Search,"search");
 
             btnSearch.Enabled = false;
             comboBox1.Enabled = false;
@@ -1834,7 +1834,7 @@ namespace PrivaLor
             {
                 byte[] pack = creat_batch_code_pack(synch_code);
                 connect.remove_pack("batch_code");
-                connect.creat_udp_pack("255.255.255.255", port, pack, pack.Length, 4, 1, 500, null, "batch_code");
+                connect.creat_udp_pack(Config.Properties.Settings.Default.broadcast_ip, port, pack, pack.Length, 4, 1, 500, null, "batch_code");
                 if(batch_flag==true)
                 {
                     batch_count_down = 90;
@@ -1856,28 +1856,28 @@ namespace PrivaLor
         {
             byte[] pack = creat_batch_set_num_pack();
             connect.remove_pack("set_room");
-            connect.creat_udp_pack("255.255.255.255", port, pack, pack.Length, 2, 1, 500, null, "set_room");
+            connect.creat_udp_pack(Config.Properties.Settings.Default.broadcast_ip, port, pack, pack.Length, 2, 1, 500, null, "set_room");
         }
 
         private void button14_Click(object sender, EventArgs e)
         {
             byte[] pack = creat_batch_reset_pack();
             connect.remove_pack("batch_reset");
-            connect.creat_udp_pack("255.255.255.255", port, pack, pack.Length, 2, 1, 500, null, "batch_reset");
+            connect.creat_udp_pack(Config.Properties.Settings.Default.broadcast_ip, port, pack, pack.Length, 2, 1, 500, null, "batch_reset");
         }
 
         private void button16_Click(object sender, EventArgs e)
         {
             byte[] pack = creat_batch_reboot_pack();
             connect.remove_pack("batch_reboot");
-            connect.creat_udp_pack("255.255.255.255", port, pack, pack.Length, 2, 1, 500, null, "batch_reboot");
+            connect.creat_udp_pack(Config.Properties.Settings.Default.broadcast_ip, port, pack, pack.Length, 2, 1, 500, null, "batch_reboot");
         }
 
         private void button15_Click(object sender, EventArgs e)
         {
             byte[] pack = creat_batch_preset_pack();
             connect.remove_pack("batch_preset");
-            connect.creat_udp_pack("255.255.255.255", port, pack, pack.Length, 2, 1, 500, null, "batch_preset");
+            connect.creat_udp_pack(Config.Properties.Settings.Default.broadcast_ip, port, pack, pack.Length, 2, 1, 500, null, "batch_preset");
         }
 
         private void button17_Click(object sender, EventArgs e)
@@ -1891,7 +1891,7 @@ namespace PrivaLor
             {
                 byte[] pack = creat_batch_custom_cmd_pack(textBox4.Text);
                 connect.remove_pack("batch_custom_cmd");
-                connect.creat_udp_pack("255.255.255.255", port, pack, pack.Length, 2, 1, 500, null, "batch_custom_cmd");
+                connect.creat_udp_pack(Config.Properties.Settings.Default.broadcast_ip, port, pack, pack.Length, 2, 1, 500, null, "batch_custom_cmd");
             }
         }
 
@@ -1906,7 +1906,7 @@ namespace PrivaLor
             {
                 byte[] pack = creat_batch_hw_pack(textBox5.Text);
                 connect.remove_pack("batch_hw");
-                connect.creat_udp_pack("255.255.255.255", port, pack, pack.Length, 2, 1, 500, null, "batch_hw");
+                connect.creat_udp_pack(Config.Properties.Settings.Default.broadcast_ip, port, pack, pack.Length, 2, 1, 500, null, "batch_hw");
             }
         }
 

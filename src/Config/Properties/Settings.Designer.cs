@@ -12,5 +12,14 @@ namespace Config.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("255.255.255.255")]
+        public string broadcast_ip {
+            get {
+                return ((string)(this["broadcast_ip"]));
+            }
+        }
     }
 }

@@ -62,7 +62,7 @@ namespace PrivaLor.Tests
 
         public void start_devices()
         {
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Devices.exe");
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(Session).Assembly.Location), "Devices.exe");
             devices = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"")
             {
                 UseShellExecute = false,

@@ -336,7 +336,6 @@ namespace PrivaLor
             this.btnWright_MAC.TabIndex = 39;
             this.btnWright_MAC.Text = "写入";
             this.btnWright_MAC.UseVisualStyleBackColor = true;
-            this.btnWright_MAC.Enabled = false;
             this.btnWright_MAC.Click += new System.EventHandler(this.button7_Click_1);
             // 
             // btnRead_MAC

@@ -140,8 +140,6 @@ namespace PrivaLor
 
             SetResourceCulture();
 
-            tabControl1.Controls.Remove(tabPage2_Multi_mode);
-
             connect = null;
 
             connect_flag = false;
@@ -1845,7 +1843,7 @@ namespace PrivaLor
                     batch_count_down = 90;
                     timer2.Interval = 1000;
                     timer2.Start();
-                    btnActivate_multi_mode.Text = "已进入批量模式 90s";
+                    btnActivate_multi_mode.Text = ResxEdit.Lang.ReadResxBystrCommentOfCN("已进入批量模式") + " 90s";
                     btnActivate_multi_mode.ForeColor = Color.Red;
                     panel1.Enabled = true;
                 }

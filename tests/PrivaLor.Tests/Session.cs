@@ -187,6 +187,11 @@ namespace PrivaLor.Tests
             return text;
         }
 
+        public static bool Dialog_open(string type_name)
+        {
+            return Open_form(type_name) != null;
+        }
+
         public static Form Dialog(string type_name)
         {
             Form dialog = null;

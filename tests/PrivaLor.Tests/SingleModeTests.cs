@@ -208,6 +208,38 @@ namespace PrivaLor.Tests
             }
         }
 
+        [Fact]
+        public void Write_MAC_writes_a_MAC_typed_with_or_without_colons_and_refuses_bad_ones()
+        {
+            using (Session s = new Session().Connected())
+            {
+                s.Type("textBox1", "807a7f008ae8");
+                s.Click("btnWright_MAC");
+                Assert.Equal("MAC written successfully!", Session.Message());
+                s.Type("textBox1", "80:7A:7F:00:8A:EA");
+                s.Click("btnWright_MAC");
+                Assert.Equal("MAC written successfully!", Session.Message());
+                Assert.Equal(new[] { "Device-A 127.0.0.2: MAC 80:7A:7F:00:8A:E8", "Device-A 127.0.0.2: MAC 80:7A:7F:00:8A:EA" }, s.Printed(": MAC "));
+                s.Click("btnRead_MAC");
+                s.WaitStatus("MAC read successfully!");
+                Assert.Equal("80:7A:7F:00:8A:EA", s.Text("textBox1"));
+
+                s.Type("textBox1", "81:7A:7F:00:8A:E4");
+                s.Click("btnWright_MAC");
+                Assert.Equal("The MAC address is wrong!\r\nThe first byte of the MAC address must be even!", Session.Message());
+                foreach (string bad in new[] { "80:7A:7F:00:8A", "80:7A:7F:00:8A:ZZ" })
+                {
+                    s.Type("textBox1", bad);
+                    s.Click("btnWright_MAC");
+                    Assert.Equal("The MAC address is wrong!", Session.Message());
+                }
+                s.Type("textBox1", "");
+                s.Click("btnWright_MAC");
+                Assert.Equal("The MAC address cannot be empty!", Session.Message());
+                Assert.Equal(2, s.Printed(": MAC ").Length);
+            }
+        }
+
         //the stand-in asks for 7 s and answers after 5 s, past the 3 s the program waits on its own
         [Fact]
         public void Restore_default_settings_succeeds_after_the_longer_wait_the_device_asks_for()
@@ -268,8 +300,8 @@ namespace PrivaLor.Tests
             }
         }
 
-        /// <summary>A device on 127.0.0.4 that answers connect, and answers version and hardware version
-        /// requests with replies the program must refuse.</summary>
+        /// <summary>A device on 127.0.0.4 that answers connect, and answers reading the version and writing
+        /// the hardware version or the MAC with replies the program must refuse.</summary>
         [Fact]
         public void Replies_that_do_not_fit_give_their_messages()
         {
@@ -287,6 +319,7 @@ namespace PrivaLor.Tests
                             byte[] data = request[4] == 0x00 ? new byte[] { 0x01, request[7] }
                                 : request[4] == 0x08 ? new byte[] { 0x09 }.Concat(Encoding.ASCII.GetBytes("SW1.2.0")).ToArray()
                                 : request[4] == 0x02 ? new byte[] { 0x03, 0x01 }.Concat(Encoding.ASCII.GetBytes("HW0.0\0")).ToArray()
+                                : request[4] == 0x04 ? new byte[] { 0x05, 0x01, 0x80, 0, 0, 0, 0, 0 }
                                 : new byte[] { request[4] };
                             byte[] reply = request.Take(4).Concat(new byte[] { data[0], (byte)(data.Length + 6), 0 }).Concat(data.Skip(1)).ToArray();
                             device.Send(reply, reply.Length, from);
@@ -306,6 +339,9 @@ namespace PrivaLor.Tests
                 s.Type("textBox3", "HW2.0");
                 s.Click("btnWright_Version");
                 Assert.Equal("Device hardware version check failed!", Session.Message());
+                s.Type("textBox1", "80:7A:7F:00:8A:E4");
+                s.Click("btnWright_MAC");
+                Assert.Equal("MAC check failed!", Session.Message());
             }
         }
     }

@@ -63,6 +63,14 @@ namespace PrivaLor.Tests
         }
 
         [Fact]
+        public void Packets_due_in_the_same_moment_are_all_sent_and_the_schedule_goes_on()
+        {
+            connect.creat_udp_pack(peer_ip, 10000, new byte[] { 1 }, 1, 3, 1, 100, null, "a");
+            connect.creat_udp_pack(peer_ip, 10000, new byte[] { 2 }, 1, 2, 1, 100, null, "b");
+            Assert.Equal(new byte[] { 1, 1, 2 }, received(500).Select(b => b[0]).OrderBy(b => b));
+        }
+
+        [Fact]
         public void Removed_and_cleaned_packets_are_not_sent_while_the_others_go_on()
         {
             int by_id = pack("i", 300);

@@ -526,11 +526,12 @@ public class Udp_Connect
         IPEndPoint serversend = new IPEndPoint(IPAddress.Any, Port);
         while (open_flag)
         {
-            if (recv_flag == false)
+            while (recv_flag == false)
             {
                 System.Console.Write("stop recv...\n");
                 // The thread waits here until start_recv sets the event; stop_recv only clears the
-                // flag, so a Receive already blocked still returns one more datagram.
+                // flag, so a Receive already blocked still returns one more datagram. The flag is
+                // read again, as the event stays set when start_recv came before the first wait.
                 recvEvent.WaitOne();
             }
             try

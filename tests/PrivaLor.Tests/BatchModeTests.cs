@@ -9,11 +9,11 @@ namespace PrivaLor.Tests
     {
         static void answer(Form dialog, string password)
         {
-            dialog.Invoke((MethodInvoker)(() =>
+            Session.Done(dialog, () =>
             {
                 ((TextBox)dialog.GetType().GetField("textBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = password;
                 ((Button)dialog.GetType().GetField("btnOK", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
-            }));
+            });
         }
 
         //returns at once, as the password dialog opens
@@ -39,7 +39,7 @@ namespace PrivaLor.Tests
 
                 choose_batch_tab(s);
                 Form dialog = Session.Dialog("Password_Dialog");
-                dialog.Invoke((MethodInvoker)(() => dialog.Close()));
+                Session.Done(dialog, dialog.Close);
                 Session.Until(() => tab(s) == 0);
 
                 choose_batch_tab(s);

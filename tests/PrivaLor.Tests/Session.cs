@@ -45,7 +45,7 @@ namespace PrivaLor.Tests
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            ready.WaitOne();
+            Assert.True(ready.WaitOne(10000), "the UI thread did not start");
         }
 
         public Session(bool with_devices = true)
@@ -76,7 +76,7 @@ namespace PrivaLor.Tests
         public void stop_devices()
         {
             devices.Kill();
-            devices.WaitForExit();
+            Assert.True(devices.WaitForExit(10000), "the devices did not stop");
         }
 
         public string[] Printed(string part)
@@ -127,7 +127,16 @@ namespace PrivaLor.Tests
 
         public T On<T>(Func<T> f)
         {
-            return (T)ui.Invoke(f);
+            return Ui(f);
+        }
+
+        /// <summary>Runs f on the UI thread through the control that lives as long as that thread,
+        /// and fails when the thread does not run it in time.</summary>
+        public static T Ui<T>(Func<T> f)
+        {
+            IAsyncResult result = ui.BeginInvoke(f);
+            Assert.True(result.AsyncWaitHandle.WaitOne(10000), "the UI thread did not answer");
+            return (T)ui.EndInvoke(result);
         }
 
         public object Field(string name)
@@ -173,7 +182,15 @@ namespace PrivaLor.Tests
 
         static Form Open_form(string type_name)
         {
-            return Application.OpenForms.Cast<Form>().ToArray().FirstOrDefault(f => f.GetType().Name == type_name && f.Visible);
+            return Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == type_name && f.Visible));
+        }
+
+        /// <summary>Acts on an open dialog, then waits until its modal loop has ended and the code
+        /// that showed it has gone on; calls made before that would run inside the loop.</summary>
+        public static void Done(Form dialog, Action act)
+        {
+            Ui(() => { act(); return 0; });
+            Until(() => Ui(() => !dialog.Modal));
         }
 
         /// <summary>Waits for the next message box, closes it and returns its text.</summary>
@@ -182,8 +199,7 @@ namespace PrivaLor.Tests
             Form box = null;
             Until(() => (box = Open_form("MessageBoxForm")) != null, seconds);
             string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-            box.Invoke((Action)(() => box.Close()));
-            Until(() => Open_form("MessageBoxForm") != box);
+            Done(box, box.Close);
             return text;
         }
 
@@ -213,24 +229,36 @@ namespace PrivaLor.Tests
 
         public void Dispose()
         {
-            if (form != null)
+            try
             {
-                On(() =>
+                //a message box or dialog that a failing test left open would hold the next tests
+                Form left;
+                while ((left = Ui(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal))) != null)
                 {
-                    ((System.Timers.Timer)Field("timer")).Stop();
-                    ((System.Timers.Timer)Field("timer2")).Stop();
-                    Udp_Connect connect = (Udp_Connect)Field("connect");
-                    if (connect != null)
+                    Done(left, left.Close);
+                }
+                if (form != null)
+                {
+                    On(() =>
                     {
-                        connect.close();
-                    }
-                    form.Dispose();
-                    return 0;
-                });
+                        ((System.Timers.Timer)Field("timer")).Stop();
+                        ((System.Timers.Timer)Field("timer2")).Stop();
+                        Udp_Connect connect = (Udp_Connect)Field("connect");
+                        if (connect != null)
+                        {
+                            connect.close();
+                        }
+                        form.Dispose();
+                        return 0;
+                    });
+                }
             }
-            if (devices != null && !devices.HasExited)
+            finally
             {
-                stop_devices();
+                if (devices != null && !devices.HasExited)
+                {
+                    stop_devices();
+                }
             }
         }
     }

@@ -136,6 +136,19 @@ namespace PrivaLor.Tests
             connect.start_recv();
             Session.Until(() => { lock (heard) return heard.Count == 3; }, 2);
             Assert.Equal("127.0.0.5 9 1", heard[2]);
+
+            //turned on again while a receive waits, then off: again only that receive delivers
+            connect.stop_recv();
+            connect.start_recv();
+            connect.stop_recv();
+            peer.Send(new byte[] { 10 }, 1, me);
+            Session.Until(() => { lock (heard) return heard.Count == 4; }, 2);
+            peer.Send(new byte[] { 11 }, 1, me);
+            Thread.Sleep(300);
+            lock (heard)
+            {
+                Assert.Equal(4, heard.Count);
+            }
         }
     }
 }

@@ -118,21 +118,25 @@ namespace PrivaLor.Tests
             List<string> heard = new List<string>();
             connect.udp_recv_delegate = (ip, buff, len) => { lock (heard) heard.Add(ip + " " + buff[0] + " " + len); };
             IPEndPoint me = new IPEndPoint(IPAddress.Loopback, 10000);
+            //receiving is off: the receive that was already waiting still delivers one datagram, the next is kept
+            void only_the_waiting_receive_delivers(byte first, int count)
+            {
+                peer.Send(new byte[] { first }, 1, me);
+                Session.Until(() => { lock (heard) return heard.Count == count; }, 2);
+                peer.Send(new byte[] { (byte)(first + 1) }, 1, me);
+                Thread.Sleep(300);
+                lock (heard)
+                {
+                    Assert.Equal(count, heard.Count);
+                }
+            }
             connect.start_recv();
             peer.Send(new byte[] { 7, 0 }, 2, me);
             Session.Until(() => { lock (heard) return heard.Count == 1; }, 2);
             Assert.Equal("127.0.0.5 7 2", heard[0]);
 
             connect.stop_recv();
-            //the receive that was already waiting still delivers one datagram
-            peer.Send(new byte[] { 8 }, 1, me);
-            Session.Until(() => { lock (heard) return heard.Count == 2; }, 2);
-            peer.Send(new byte[] { 9 }, 1, me);
-            Thread.Sleep(300);
-            lock (heard)
-            {
-                Assert.Equal(2, heard.Count);
-            }
+            only_the_waiting_receive_delivers(8, 2);
             connect.start_recv();
             Session.Until(() => { lock (heard) return heard.Count == 3; }, 2);
             Assert.Equal("127.0.0.5 9 1", heard[2]);
@@ -141,14 +145,7 @@ namespace PrivaLor.Tests
             connect.stop_recv();
             connect.start_recv();
             connect.stop_recv();
-            peer.Send(new byte[] { 10 }, 1, me);
-            Session.Until(() => { lock (heard) return heard.Count == 4; }, 2);
-            peer.Send(new byte[] { 11 }, 1, me);
-            Thread.Sleep(300);
-            lock (heard)
-            {
-                Assert.Equal(4, heard.Count);
-            }
+            only_the_waiting_receive_delivers(10, 4);
         }
     }
 }

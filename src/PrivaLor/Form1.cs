@@ -429,7 +429,7 @@ namespace PrivaLor
                     break;
                 case (int)ENCODE_TYPE.GBK:
                     tmpbytes = Encoding.Default.GetBytes(common);
-                    common_buff = Encoding.Convert(Encoding.GetEncoding("GBK"), Encoding.Default, tmpbytes);
+                    common_buff = Encoding.Convert(Encoding.Default, Encoding.GetEncoding("GBK"), tmpbytes);
                     break;
                 case (int)ENCODE_TYPE.Unicode:
                     common_buff = Encoding.Unicode.GetBytes(common);
@@ -564,7 +564,7 @@ namespace PrivaLor
                     break;
                 case (int)ENCODE_TYPE.GBK:
                     tmpbytes = Encoding.Default.GetBytes(hw_str);
-                    hw_buff = Encoding.Convert(Encoding.GetEncoding("GBK"), Encoding.Default, tmpbytes);
+                    hw_buff = Encoding.Convert(Encoding.Default, Encoding.GetEncoding("GBK"), tmpbytes);
                     break;
                 case (int)ENCODE_TYPE.Unicode:
                     hw_buff = Encoding.Unicode.GetBytes(hw_str);
@@ -611,7 +611,7 @@ namespace PrivaLor
                     break;
                 case (int)ENCODE_TYPE.GBK:
                     tmpbytes = Encoding.Default.GetBytes(cmd_str);
-                    hw_buff = Encoding.Convert(Encoding.GetEncoding("GBK"), Encoding.Default, tmpbytes);
+                    hw_buff = Encoding.Convert(Encoding.Default, Encoding.GetEncoding("GBK"), tmpbytes);
                     break;
                 case (int)ENCODE_TYPE.Unicode:
                     hw_buff = Encoding.Unicode.GetBytes(cmd_str);
@@ -994,25 +994,28 @@ namespace PrivaLor
             {
                 case (int)COMMON.TEST_DEV_SEARCH_R:    //搜索返回
                     {
-                        byte[] name_buff = new byte[len];
+                        byte[] name_buff = new byte[len - 7];
                         Array.Copy(buff, 7, name_buff, 0, len - 7);
                         DEV_INFO dev = new DEV_INFO();
                         dev.name = Encoding.Default.GetString(name_buff);
                         Console.WriteLine(destip);
                         Console.WriteLine("name:"+dev.name);
                         dev.ip = destip;
-                        if (Dev_list_search(dev) == -1)       //如果列表里面没有同名同IP的设备，插入
+                        this.Invoke((EventHandler)(delegate          //设备列表只在GUI线程中修改
                         {
-                            Dev_List.Add(dev);
-                            listView_add_item(dev);
-                            if (Dev_List.Count == 1 && connect_flag==false)   //如果UDP设备列表数量为1并且还未连接
+                            if (Dev_list_search(dev) == -1)       //如果列表里面没有同名同IP的设备，插入
                             {
-                                this.Invoke((EventHandler)(delegate          //网络处理与GUI部分解耦
+                                Dev_List.Add(dev);
+                                listView_add_item(dev);
+                                if (Dev_List.Count == 1 && connect_flag==false)   //如果UDP设备列表数量为1并且还未连接
                                 {
-                                    comboBox2.Text = destip;                 //更新设备IP
-                                }));
+                                    this.Invoke((EventHandler)(delegate          //网络处理与GUI部分解耦
+                                    {
+                                        comboBox2.Text = destip;                 //更新设备IP
+                                    }));
+                                }
                             }
-                        }            
+                        }));
                         break;
                     }
                 case (int)COMMON.TEST_CONNECT_R:
@@ -1310,7 +1313,7 @@ namespace PrivaLor
                                 custom_info_str = Encoding.ASCII.GetString(buff, (COMMON_HEAD_LENGTH + 1), (len - COMMON_HEAD_LENGTH - 1));
                                 break;
                             case (int)ENCODE_TYPE.GBK:
-                                tmpbytes = Encoding.Convert(Encoding.Default, Encoding.GetEncoding("GBK"), buff, (COMMON_HEAD_LENGTH + 1), (len - COMMON_HEAD_LENGTH - 1));
+                                tmpbytes = Encoding.Convert(Encoding.GetEncoding("GBK"), Encoding.Default, buff, (COMMON_HEAD_LENGTH + 1), (len - COMMON_HEAD_LENGTH - 1));
                                 custom_info_str = Encoding.Default.GetString(tmpbytes);
                                 break;
                             case (int)ENCODE_TYPE.Unicode:

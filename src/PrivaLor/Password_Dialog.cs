@@ -27,9 +27,10 @@ namespace PrivaLor
         }
         private void button1_Click(object sender, EventArgs e)
         {
-            // The callback runs here and again in FormClosing when Close is called, so one OK
-            // click delivers the password twice.
+            // The callback has run here, so FormClosing is detached before Close and one OK click
+            // delivers the password once.
             ok_deal.Invoke(textBox1.Text);
+            this.FormClosing -= Password_Dialog_FormClosing;
             this.Close();
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -47,6 +48,19 @@ namespace PrivaLor.Tests
                 Session.Until(() => !Session.Dialog_open("Password_Dialog"));
                 Assert.Equal(1, tab(s));
                 Assert.Equal("Batch mode", s.On(() => ((TabControl)s.Control("tabControl1")).SelectedTab.Text));
+            }
+        }
+
+        [Fact]
+        public void The_password_dialog_delivers_the_password_once_on_OK()
+        {
+            using (new Session(false))
+            {
+                List<string> delivered = new List<string>();
+                Password_Dialog dialog = Session.Ui(() => new Password_Dialog(delivered.Add));
+                Session.Ui(() => { dialog.Show(); return 0; });
+                answer(dialog, "GVSGVS");
+                Assert.Equal(new[] { "GVSGVS" }, delivered);
             }
         }
 

@@ -70,13 +70,9 @@ public class Udp_Connect
     private Thread recv_thread;//udp数据后台接收线程
     private Thread instant_send_Thread; //瞬时发送线程
     private Boolean recv_flag;
-    /// <summary>
-    /// These locks and events are static, so every new instance replaces the ones that existing
-    /// instances share.
-    /// </summary>
-    private static Object send_locker;  //发送缓冲区锁
-    private static Object instant_send_locker;   //瞬时发送缓冲锁
-    private static Object server_locker;//udp 对象锁
+    private Object send_locker;  //发送缓冲区锁
+    private Object instant_send_locker;   //瞬时发送缓冲锁
+    private Object server_locker;//udp 对象锁
     private System.Timers.Timer timer;//定时发送器
     private int next_timerval;     //定时器　到时时间
     /// <summary>
@@ -84,8 +80,8 @@ public class Udp_Connect
     /// when the schedule changes between ticks.
     /// </summary>
     private Stopwatch stopwatch;//计时器　标记定时器运行时间
-    private static AutoResetEvent recvEvent;//监听unp数据线程控制事件
-    private static AutoResetEvent sendEvent;//发送线程控制事件
+    private AutoResetEvent recvEvent;//监听unp数据线程控制事件
+    private AutoResetEvent sendEvent;//发送线程控制事件
     private Boolean open_flag;
     public Udp_Connect(string ip, int port)
     {
@@ -381,41 +377,50 @@ public class Udp_Connect
     }
     public Boolean set_pack_delegate(int pack_id, Udp_Connect.Udp_Pack_Delegate fun) //设置包处理代理函数
     {
-        // Reads send_buff without send_locker, unlike remove_pack and set_pack_timemap.
-        int i = search_by_pack_id(pack_id);
-        if (i != -1)
+        lock (send_locker)
         {
-            send_buff[i].udp_pack_delegate = fun;
-            return true;
+            int i = search_by_pack_id(pack_id);
+            if (i != -1)
+            {
+                send_buff[i].udp_pack_delegate = fun;
+                return true;
+            }
         }
         return false;
 
     }
     public Boolean add_pack_delegate(int pack_id, Udp_Connect.Udp_Pack_Delegate fun) //添加包处理代理函数
     {
-        int i = search_by_pack_id(pack_id);
-        if (i != -1)
+        lock (send_locker)
         {
-            send_buff[i].udp_pack_delegate += fun;
-            return true;
+            int i = search_by_pack_id(pack_id);
+            if (i != -1)
+            {
+                send_buff[i].udp_pack_delegate += fun;
+                return true;
+            }
         }
         return false;
 
     }
     public Boolean remove_pack_delegate(int pack_id, Udp_Connect.Udp_Pack_Delegate fun) //移除包处理代理函数
     {
-        int i = search_by_pack_id(pack_id);
-        if (i != -1)
+        lock (send_locker)
         {
-            send_buff[i].udp_pack_delegate -= fun;
-            return true;
+            int i = search_by_pack_id(pack_id);
+            if (i != -1)
+            {
+                send_buff[i].udp_pack_delegate -= fun;
+                return true;
+            }
         }
         return false;
 
     }
 
     /// <summary>
-    /// Schedules buff to be sent sendtime times: first after timemap ms, then every timemap_val ms.
+    /// Schedules buff for sendtime timer ticks: first after timemap ms, then every timemap_val ms.
+    /// It is sent on the first sendtime - 1 ticks; the last tick only calls the listener.
     /// The data is copied, so the caller may reuse buff. Returns the id used by remove_pack and
     /// set_pack_timemap.
     /// </summary>
@@ -444,7 +449,7 @@ public class Udp_Connect
         pack.length = len;
         pack.buff = new byte[len];
         Array.Copy(buff, 0, pack.buff, 0, len);
-        pack.pack_id = pack_cumulative++;
+        pack.pack_id = Interlocked.Increment(ref pack_cumulative) - 1;
         lock (send_locker)
         {
             if (send_buff.Count > 0)
@@ -478,6 +483,11 @@ public class Udp_Connect
                     // -200, then 100 after that tick, so 400 remains.
                     pack.timecount -= (int)curtime;
                     send_buff.Add(pack);
+                    if (pack.timemap == next_timerval - curtime)
+                    {
+                        // Due at the same tick as send_list, so it is sent with those packets.
+                        send_list.Add(pack);
+                    }
                     // The stopwatch was stopped only to read it; it resumes without a reset so the
                     // elapsed time keeps counting from the last arming.
                     stopwatch.Start();
@@ -541,10 +551,8 @@ public class Udp_Connect
                     msg = server.Receive(ref serversend);//Receive方法接收网络数据返回字符数组，并且获取发送者相关网络信息
                     n = msg.Length;
                     ip = serversend.Address.ToString();
-                    if (msg != null && n > 0)
+                    if (msg != null && n > 0 && udp_recv_delegate != null)
                     {
-                        // Invoked with no null check, so a datagram that arrives before a listener
-                        // is set throws on this thread.
                         udp_recv_delegate(ip, msg, n);//UDP收到消息后激发监听事件，给监听者传发送者ip和字符数组
                     }
                 }
@@ -575,7 +583,7 @@ public class Udp_Connect
         pack.length = len;
         pack.buff = new byte[len];
         Array.Copy(buff, 0, pack.buff, 0, len);
-        pack.pack_id = pack_cumulative++;
+        pack.pack_id = Interlocked.Increment(ref pack_cumulative) - 1;
         lock (instant_send_locker)
         {
             instant_send_list.Add(pack);

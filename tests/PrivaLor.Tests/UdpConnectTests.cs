@@ -116,7 +116,6 @@ namespace PrivaLor.Tests
         public void Received_datagrams_reach_the_delegate_only_while_receiving_is_on()
         {
             List<string> heard = new List<string>();
-            connect.udp_recv_delegate = (ip, buff, len) => { lock (heard) heard.Add(ip + " " + buff[0] + " " + len); };
             IPEndPoint me = new IPEndPoint(IPAddress.Loopback, 10000);
             //receiving is off: the receive that was already waiting still delivers one datagram, the next is kept
             void only_the_waiting_receive_delivers(byte first, int count)
@@ -130,7 +129,14 @@ namespace PrivaLor.Tests
                     Assert.Equal(count, heard.Count);
                 }
             }
+            //a second instance, made while this one's receive thread waits, leaves this one's receiving to it
+            Thread.Sleep(200);
+            new Udp_Connect("127.0.0.6", 10000).close();
             connect.start_recv();
+            //a datagram before any listener is set is passed over, and receiving goes on
+            peer.Send(new byte[] { 6 }, 1, me);
+            Thread.Sleep(300);
+            connect.udp_recv_delegate = (ip, buff, len) => { lock (heard) heard.Add(ip + " " + buff[0] + " " + len); };
             peer.Send(new byte[] { 7, 0 }, 2, me);
             Session.Until(() => { lock (heard) return heard.Count == 1; }, 2);
             Assert.Equal("127.0.0.5 7 2", heard[0]);

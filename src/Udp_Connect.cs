@@ -44,13 +44,12 @@ public class Udp_Connect
             //调用监听函数处理udp包
             if (this.udp_pack_delegate != null)
             {
-                // Passes sendcount, the number of timed sends done so far, although the delegate
-                // parameter is named sendtime.
+                // Passes sendcount, the number of timer ticks this packet has had so far.
                 this.udp_pack_delegate(sendcount);
             }
         }
     }
-    public delegate void Udp_Pack_Delegate(int sendtime);//udp包的监听函数
+    public delegate void Udp_Pack_Delegate(int sendcount);//udp包的监听函数
 
     private string localip;
     private int Port;

@@ -641,9 +641,9 @@ namespace PrivaLor
             pack[data_len - 1] = 0x00;
             return pack;
         }
-        private void Udp_Pack_Search(int sendtime)
+        private void Udp_Pack_Search(int sendcount)
         {
-            if (sendtime == 4)
+            if (sendcount == 4)
             {
                 btnConnect.Invoke((EventHandler)(delegate
                 {
@@ -657,9 +657,9 @@ namespace PrivaLor
             }
         }
 
-        private void Udp_Pack_Connect(int sendtime)
+        private void Udp_Pack_Connect(int sendcount)
         {
-            if (sendtime == 4)
+            if (sendcount == 4)
             {
                 this.Invoke((EventHandler)(delegate
                 {
@@ -676,9 +676,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_DisConnect(int sendtime)
+        private void Udp_Pack_DisConnect(int sendcount)
         {
-            if (sendtime == 4)
+            if (sendcount == 4)
             {
                 connect_flag = false;
                 this.Invoke((EventHandler)(delegate
@@ -694,9 +694,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_read_mac(int sendtime)
+        private void Udp_Pack_read_mac(int sendcount)
         {
-            if(sendtime==4)
+            if(sendcount==4)
             {
                 this.Invoke((EventHandler)(delegate
                 {
@@ -707,9 +707,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_write_mac(int sendtime)
+        private void Udp_Pack_write_mac(int sendcount)
         {
-            if (sendtime == 4)
+            if (sendcount == 4)
             {
                 this.Invoke((EventHandler)(delegate
                 {
@@ -720,9 +720,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_read_version(int sendtime)
+        private void Udp_Pack_read_version(int sendcount)
         {
-            if (sendtime == 4)
+            if (sendcount == 4)
             {
                 this.Invoke((EventHandler)(delegate
                 {
@@ -732,9 +732,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_write_hwversion(int sendtime)
+        private void Udp_Pack_write_hwversion(int sendcount)
         {
-            if (sendtime == 4)
+            if (sendcount == 4)
             {
                 this.Invoke((EventHandler)(delegate
                 {
@@ -745,9 +745,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_reboot(int sendtime)
+        private void Udp_Pack_reboot(int sendcount)
         {
-            if (sendtime == 4)
+            if (sendcount == 4)
             {
                 this.Invoke((EventHandler)(delegate
                 {
@@ -758,9 +758,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_reset(int sendtime)
+        private void Udp_Pack_reset(int sendcount)
         {
-            if (sendtime == 2)
+            if (sendcount == 2)
             {
                 this.Invoke((EventHandler)(delegate
                 {
@@ -771,9 +771,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_preset(int sendtime)
+        private void Udp_Pack_preset(int sendcount)
         {
-            if (sendtime == 2)
+            if (sendcount == 2)
             {
                 this.Invoke((EventHandler)(delegate
                 {
@@ -784,9 +784,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_Custom_Info(int sendtime)
+        private void Udp_Pack_Custom_Info(int sendcount)
         {
-            if (sendtime == 4)
+            if (sendcount == 4)
             {
                 this.Invoke((EventHandler)(delegate
                 {
@@ -794,9 +794,9 @@ namespace PrivaLor
                 }));
             }
         }
-        private void Udp_Pack_Custom(int sendtime)
+        private void Udp_Pack_Custom(int sendcount)
         {
-            if (sendtime == 4)
+            if (sendcount == 4)
             {
                 this.Invoke((EventHandler)(delegate
                 {

@@ -600,30 +600,30 @@ namespace PrivaLor
         {
             int randnum;
             randnum = get_random();
-            byte[] hw_buff;
+            byte[] cmd_buff;
             byte[] tmpbytes;
             //中文字符串 以ascii格式传输，会变成???，导致客户端chuankou解析判断时发生错误
 
             switch (custom_common_encode)
             {
                 case (int)ENCODE_TYPE.ASCII:
-                    hw_buff = Encoding.ASCII.GetBytes(cmd_str);
+                    cmd_buff = Encoding.ASCII.GetBytes(cmd_str);
                     break;
                 case (int)ENCODE_TYPE.GBK:
                     tmpbytes = Encoding.Default.GetBytes(cmd_str);
-                    hw_buff = Encoding.Convert(Encoding.Default, Encoding.GetEncoding("GBK"), tmpbytes);
+                    cmd_buff = Encoding.Convert(Encoding.Default, Encoding.GetEncoding("GBK"), tmpbytes);
                     break;
                 case (int)ENCODE_TYPE.Unicode:
-                    hw_buff = Encoding.Unicode.GetBytes(cmd_str);
+                    cmd_buff = Encoding.Unicode.GetBytes(cmd_str);
                     break;
                 case (int)ENCODE_TYPE.UTF8:
-                    hw_buff = Encoding.UTF8.GetBytes(cmd_str);
+                    cmd_buff = Encoding.UTF8.GetBytes(cmd_str);
                     break;
                 default:
-                    hw_buff = Encoding.Default.GetBytes(cmd_str);
+                    cmd_buff = Encoding.Default.GetBytes(cmd_str);
                     break;
             }
-            int data_len = COMMON_HEAD_LENGTH + hw_buff.Length + 8 + 1;
+            int data_len = COMMON_HEAD_LENGTH + cmd_buff.Length + 8 + 1;
 
             byte[] pack = new byte[data_len];
 
@@ -637,7 +637,7 @@ namespace PrivaLor
             pack[6] = (byte)((data_len >> 8) & 0xFF);
 
             Array.Copy(batch_code, 0, pack, 7, 8);
-            Array.Copy(hw_buff, 0, pack, 15, hw_buff.Length);
+            Array.Copy(cmd_buff, 0, pack, 15, cmd_buff.Length);
             pack[data_len - 1] = 0x00;
             return pack;
         }

@@ -630,17 +630,17 @@ public class Udp_Connect
     private void get_nextpack()
     {
         send_list.Clear();
-        int buff = send_buff[0].timemap - send_buff[0].timecount;
+        int min_remain = send_buff[0].timemap - send_buff[0].timecount;
         for (int i = 0; i < send_buff.Count; i++)
         {
-            if (send_buff[i].timemap - send_buff[i].timecount < buff)
+            if (send_buff[i].timemap - send_buff[i].timecount < min_remain)
             {
-                buff = send_buff[i].timemap - send_buff[i].timecount;
+                min_remain = send_buff[i].timemap - send_buff[i].timecount;
                 send_list.Clear();
                 send_list.Add(send_buff[i]);
                 continue;
             }
-            if (send_buff[i].timemap - send_buff[i].timecount == buff)
+            if (send_buff[i].timemap - send_buff[i].timecount == min_remain)
             {
                 send_list.Add(send_buff[i]);
             }

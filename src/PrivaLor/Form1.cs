@@ -258,7 +258,7 @@ namespace PrivaLor
             pack[4] = (byte)COMMON.TEST_DEV_SEARCH;
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
-            Array.Copy(synch_code_buff, 0, pack, 7, synch_code_buff.Length);
+            Array.Copy(synch_code_buff, 0, pack, COMMON_HEAD_LENGTH, synch_code_buff.Length);
 
             return pack;
         }
@@ -327,7 +327,7 @@ namespace PrivaLor
             pack[4] = (byte)COMMON.TEST_MAC_CONFIG;
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
-            Array.Copy(mac,0,pack,7,6);
+            Array.Copy(mac,0,pack,COMMON_HEAD_LENGTH,6);
             return pack;
         }
         public byte[] creat_read_version_pack(int cid)
@@ -356,7 +356,7 @@ namespace PrivaLor
             pack[4] = (byte)COMMON.TEST_HW_VERSION;
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
-            Array.Copy(hw_version_pack, 0, pack, 7, hw_version_pack.Length);
+            Array.Copy(hw_version_pack, 0, pack, COMMON_HEAD_LENGTH, hw_version_pack.Length);
             pack[data_len - 1] = 0x00;
             return pack;
         }
@@ -452,7 +452,7 @@ namespace PrivaLor
             pack[4] = (byte)COMMON.TEST_CUSTOM_COMMON;
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
-            Array.Copy(common_buff, 0, pack, 7, common_buff.Length);
+            Array.Copy(common_buff, 0, pack, COMMON_HEAD_LENGTH, common_buff.Length);
             pack[data_len - 1] = 0x00;
             return pack;
         }
@@ -473,7 +473,7 @@ namespace PrivaLor
             pack[4] = (byte)COMMON.TEST_BATCH_CODE;
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
-            Array.Copy(batch_code, 0, pack, 7, 8);
+            Array.Copy(batch_code, 0, pack, COMMON_HEAD_LENGTH, 8);
             Array.Copy(synch_code_buff, 0, pack, 15, synch_code_buff.Length);
             return pack;
         }
@@ -492,7 +492,7 @@ namespace PrivaLor
             pack[4] = (byte)COMMON.TEST_BATCH_SET_NUM;
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
-            Array.Copy(batch_code, 0, pack, 7, 8);
+            Array.Copy(batch_code, 0, pack, COMMON_HEAD_LENGTH, 8);
             return pack;
         }
         public byte[] creat_batch_reset_pack()
@@ -510,7 +510,7 @@ namespace PrivaLor
             pack[4] = (byte)COMMON.TEST_BATCH_RESET;
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
-            Array.Copy(batch_code, 0, pack, 7, 8);
+            Array.Copy(batch_code, 0, pack, COMMON_HEAD_LENGTH, 8);
             return pack;
         }
         public byte[] creat_batch_preset_pack()
@@ -528,7 +528,7 @@ namespace PrivaLor
             pack[4] = (byte)COMMON.TEST_BATCH_PRESET;
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
-            Array.Copy(batch_code, 0, pack, 7, 8);
+            Array.Copy(batch_code, 0, pack, COMMON_HEAD_LENGTH, 8);
             return pack;
         }
         public byte[] creat_batch_reboot_pack()
@@ -546,7 +546,7 @@ namespace PrivaLor
             pack[4] = (byte)COMMON.TEST_BATCH_REBOOT;
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
-            Array.Copy(batch_code, 0, pack, 7, 8);
+            Array.Copy(batch_code, 0, pack, COMMON_HEAD_LENGTH, 8);
             return pack;
         }
         public byte[] creat_batch_hw_pack(string hw_str)
@@ -589,7 +589,7 @@ namespace PrivaLor
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
 
-            Array.Copy(batch_code, 0, pack, 7, 8);
+            Array.Copy(batch_code, 0, pack, COMMON_HEAD_LENGTH, 8);
             Array.Copy(hw_buff, 0, pack, 15, hw_buff.Length);
             pack[data_len - 1] = 0x00;
             return pack;
@@ -636,7 +636,7 @@ namespace PrivaLor
             pack[5] = (byte)((data_len >> 0) & 0xFF);
             pack[6] = (byte)((data_len >> 8) & 0xFF);
 
-            Array.Copy(batch_code, 0, pack, 7, 8);
+            Array.Copy(batch_code, 0, pack, COMMON_HEAD_LENGTH, 8);
             Array.Copy(cmd_buff, 0, pack, 15, cmd_buff.Length);
             pack[data_len - 1] = 0x00;
             return pack;
@@ -994,8 +994,8 @@ namespace PrivaLor
             {
                 case (int)COMMON.TEST_DEV_SEARCH_R:    //搜索返回
                     {
-                        byte[] name_buff = new byte[len - 7];
-                        Array.Copy(buff, 7, name_buff, 0, len - 7);
+                        byte[] name_buff = new byte[len - COMMON_HEAD_LENGTH];
+                        Array.Copy(buff, COMMON_HEAD_LENGTH, name_buff, 0, len - COMMON_HEAD_LENGTH);
                         DEV_INFO dev = new DEV_INFO();
                         dev.name = Encoding.Default.GetString(name_buff);
                         Console.WriteLine(destip);

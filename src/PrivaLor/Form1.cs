@@ -1187,8 +1187,7 @@ namespace PrivaLor
                                 }
                                 catch (Exception ex)
                                 {
-                                    string buff1 = ResxEdit.Lang.ReadResxBystrCommentOfCN("返回的硬件版本信息解析错误！");
-                                    MessageBox.Show(buff1);
+                                    MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("返回的硬件版本信息解析错误！"));
                                     return;
                                 }
                                 Console.WriteLine("hw_version:" + hw_buff);
@@ -1338,8 +1337,7 @@ namespace PrivaLor
                                     comboBox4.Text = custom_cmd;
                                 }
                             }
-                            string msg = ResxEdit.Lang.ReadResxBystrCommentOfCN("获取自定义指令成功！");
-                            toolStripStatusLabel2.Text = msg;
+                            toolStripStatusLabel2.Text = ResxEdit.Lang.ReadResxBystrCommentOfCN("获取自定义指令成功！");
                         }));
                     }
                     break;
@@ -1455,8 +1453,7 @@ namespace PrivaLor
                 }
                 catch(Exception ex)
                 {
-                    string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("端口监听失败，可能被其他程序占用");
-                    MessageBox.Show(buff);
+                    MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("端口监听失败，可能被其他程序占用"));
                     return;
                 }
                 connect.udp_recv_delegate = new Udp_Connect.Udp_Recv_Delegate(Udp_Recv_Deal);
@@ -1465,8 +1462,7 @@ namespace PrivaLor
             }
             if (comboBox2.Text.Equals(""))
             {
-                string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("目标ip不能为空！你可以先进行搜索，获取在线的设备列表！");
-                MessageBox.Show(buff);
+                MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("目标ip不能为空！你可以先进行搜索，获取在线的设备列表！"));
             }
             else
             {
@@ -1481,8 +1477,7 @@ namespace PrivaLor
                     synch_code =comboBox3.Text;
                     if (synch_code.Equals(""))
                     {
-                        string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("验证码不能为空！");
-                        MessageBox.Show(buff);
+                        MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("验证码不能为空！"));
                     }
                     else
                     {
@@ -1507,8 +1502,7 @@ namespace PrivaLor
                 }
                 catch (Exception ex)
                 {
-                    string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("端口监听失败，可能被其他程序占用");
-                    MessageBox.Show(buff);
+                    MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("端口监听失败，可能被其他程序占用"));
                     return;
                 }
                 connect.udp_recv_delegate = new Udp_Connect.Udp_Recv_Delegate(Udp_Recv_Deal);
@@ -1545,8 +1539,7 @@ namespace PrivaLor
             catch (Exception ex)
             {
                 connect = null;
-                string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("端口监听失败，可能被其他程序占用");
-                MessageBox.Show(buff);
+                MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("端口监听失败，可能被其他程序占用"));
                 return;
             }
             connect.udp_recv_delegate = new Udp_Connect.Udp_Recv_Delegate(Udp_Recv_Deal);
@@ -1594,8 +1587,7 @@ namespace PrivaLor
                     comboBox3.Enabled = true;
                     btnConnect.Text = str_Connet;
 
-                    string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("握手超时，已断开连接！");
-                    MessageBox.Show(buff);
+                    MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("握手超时，已断开连接！"));
                 }));
             }
             else
@@ -1666,8 +1658,7 @@ namespace PrivaLor
             {
                 if(comboBox4.Text.Equals(""))
                 {
-                    string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("自定义指令不能为空！");
-                    MessageBox.Show(buff);
+                    MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("自定义指令不能为空！"));
                 }
                 else
                 {
@@ -1709,8 +1700,7 @@ namespace PrivaLor
         {
             if (textBox3.Text.Equals(""))
             {
-                string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("硬件版本不能为空！");
-                MessageBox.Show(buff);
+                MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("硬件版本不能为空！"));
             }
             else if (connect_flag)
             {
@@ -1740,8 +1730,7 @@ namespace PrivaLor
         {
             if (textBox1.Text.Equals(""))
             {
-                string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址不能为空！");
-                MessageBox.Show(buff);
+                MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址不能为空！"));
             }
             else if (connect_flag)
             {
@@ -1755,8 +1744,7 @@ namespace PrivaLor
                 string[] v_mac = textBox1.Text.Split(':');
                 if (v_mac.Length != 6)
                 {
-                    string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址输入有误！");
-                    MessageBox.Show(buff);
+                    MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址输入有误！"));
                     return;
                 }
                 for (int i = 0; i < 6; i++)
@@ -1767,15 +1755,13 @@ namespace PrivaLor
                     }
                     catch (Exception ex)
                     {
-                        string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址输入有误！");
-                        MessageBox.Show(buff);
+                        MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址输入有误！"));
                         return;
                     }
                 }
                 if(( mac[0] % 2)!=0)
                 {
-                    string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址输入有误！")+"\r\n"+ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址首字节必须为偶数！");
-                    MessageBox.Show(buff);
+                    MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址输入有误！")+"\r\n"+ResxEdit.Lang.ReadResxBystrCommentOfCN("MAC地址首字节必须为偶数！"));
                     return;
                 }
                 textBox1.Text = "";
@@ -1885,8 +1871,7 @@ namespace PrivaLor
         {
             if (textBox4.Text.Equals(""))
             {
-                string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("自定义指令不能为空！");
-                MessageBox.Show(buff);
+                MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("自定义指令不能为空！"));
             }
             else
             {
@@ -1900,8 +1885,7 @@ namespace PrivaLor
         {
             if (textBox5.Text.Equals(""))
             {
-                string buff = ResxEdit.Lang.ReadResxBystrCommentOfCN("硬件版本不能为空！");
-                MessageBox.Show(buff);
+                MessageBox.Show(ResxEdit.Lang.ReadResxBystrCommentOfCN("硬件版本不能为空！"));
             }
             else
             {

@@ -1410,8 +1410,7 @@ namespace PrivaLor
         }
         public static string[] GetLocalIPString()//获取本机字符串表达式IP地址
         {
-            string name = Dns.GetHostName();
-            IPHostEntry host = Dns.GetHostEntry(name);
+            IPHostEntry host = Dns.GetHostEntry(Dns.GetHostName());
             string[] strIP = new string[host.AddressList.Length];
             int count = 0;
             for (int i = 0; i < host.AddressList.Length; i++)

@@ -1009,10 +1009,7 @@ namespace PrivaLor
                                 listView_add_item(dev);
                                 if (Dev_List.Count == 1 && connect_flag==false)   //如果UDP设备列表数量为1并且还未连接
                                 {
-                                    this.Invoke((EventHandler)(delegate          //网络处理与GUI部分解耦
-                                    {
-                                        comboBox2.Text = destip;                 //更新设备IP
-                                    }));
+                                    comboBox2.Text = destip;                 //更新设备IP
                                 }
                             }
                         }));
